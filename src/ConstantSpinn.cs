@@ -1,11 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Update is empty, so this component has no effect as shown.
+/// Turns its object about z at a constant speed, in degrees per second.
 /// </summary>
 public class ConstantSpinn : MonoBehaviour {
 
+	public float speed = 90f;
+
 	// Update is called once per frame
 	void Update () {
+		transform.Rotate(0, 0, speed * Time.deltaTime);
 	}
 }

@@ -118,10 +118,14 @@ public class GameManager : MonoBehaviour {
         coinCounter.text = currentGameCoins.ToString();
         rowCounter = headerWin.GetComponent<HeaderMaster>().RowTxt;
         rowCounter.text = rowCount.ToString();
+        headerWin.GetComponent<HeaderMaster>().SetCoinHighscore(sceneController.HighScoreCoins);
+        headerWin.GetComponent<HeaderMaster>().SetRowHighscore(sceneController.HighScoreRows);
 
         gameRowCoordinates = TheGameField.GetComponent<GameGridData>().gridRow;
         rowDecreesStopPos = new Vector2(TheGameField.transform.position.x, TheGameField.transform.position.y);
 
+        // The boosters window starts the game.
+        windowController.Boosters.GetComponent<BoosterMaster>().LoadWindow();
     }
 
     // Update is called once per frame

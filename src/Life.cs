@@ -3,8 +3,8 @@ using UnityEngine;
 public class Life : MonoBehaviour {
 
     /// <summary>
-    /// Damage goes to the first component found, checked in the order Dimond, Chest, Bomb. Any
-    /// other object ignores it.
+    /// Damage goes to the first component found, checked in the order Dimond, Chest, Bomb, Squid.
+    /// Any other object ignores it.
     /// </summary>
     public void LostLife(int dmg) {
 
@@ -16,6 +16,8 @@ public class Life : MonoBehaviour {
             GetComponent<Chest>().RemoveLife(dmg);
         } else if (GetComponent<Bomb>() != null) {
             GetComponent<Bomb>().RemoveLife(dmg);
+        } else if (GetComponent<Squid>() != null) {
+            GetComponent<Squid>().RemoveLife(dmg);
         }
     }
 

@@ -4,10 +4,12 @@ public class NotificationListener : MonoBehaviour
 {
 	private void OnEnable()
 	{
+		VoxelBusters.NativePlugins.NotificationService.DidReceiveLocalNotificationEvent += DidReceiveLocalNotificationEvent;
 	}
 
 	private void OnDisable()
 	{
+		VoxelBusters.NativePlugins.NotificationService.DidReceiveLocalNotificationEvent -= DidReceiveLocalNotificationEvent;
 	}
 
 
@@ -16,7 +18,7 @@ public class NotificationListener : MonoBehaviour
 	/// <summary>
 	/// Only logs; the received notification is not used.
 	/// </summary>
-	public static void DidReceiveLocalNotificationEvent (NotificationListener instance)
+	public static void DidReceiveLocalNotificationEvent (VoxelBusters.NativePlugins.CrossPlatformNotification _notification)
 	{
 		Debug.Log("NOTIFICATION FIRED!!!");
 	}
