@@ -310,6 +310,9 @@ public class GameManager : MonoBehaviour {
 
         for (int j = 0; j < num; j++) {
             if (results[j].gameObject.name != "Ball") {
+                // Destroy waits for the end of the frame, so the collider goes off now: the NewRow
+                // that follows a continue must not find the square in the death zone.
+                results[j].enabled = false;
                 Destroy(results[j].gameObject);
             }
         }
