@@ -17,20 +17,19 @@ private GameManager gameManager;
 
 /// <summary>
 /// Must run before any Use* call, since it is the only place gameManager is looked up. The three
-/// arguments only fill the badge texts; every amount is reset to 1 regardless of them.
+/// arguments are the stock of each booster and fill the badge texts.
 /// </summary>
 public void SetupWindowInfo (int upgradeSquidValue, int upgradeBombValue, int luckyCoin) {
 gameManager = GameObject.FindWithTag ("GameController").GetComponent<GameManager> ();
-amountSquid = 1;
-amountBomb = 1;
-amountLuckyCoin = 1;
+amountSquid = upgradeSquidValue;
+amountBomb = upgradeBombValue;
+amountLuckyCoin = luckyCoin;
 bombBadge.GetComponent<Text> ().text = upgradeBombValue.ToString ();
 luckyCoinBadge.GetComponent<Text> ().text = luckyCoin.ToString ();
 squidBadge.GetComponent<Text> ().text = upgradeSquidValue.ToString ();
     }
 /// <summary>
-/// Pressing twice turns the booster back off. Because amountSquid is always 1 here, the else branch
-/// is never reached.
+/// Pressing twice turns the booster back off. With none in stock the booster can't be used.
 /// </summary>
 public void UseUpgradeSquid () {
 if (amountSquid > 0) {

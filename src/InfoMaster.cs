@@ -85,7 +85,7 @@ public class InfoMaster : MonoBehaviour
     /// </summary>
     IEnumerator WaitForFileToLoad(string id)
     {
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i <= 11; i++)
         {
             if (!fileLoaded && i < 11)
             {

@@ -101,14 +101,13 @@ public class NotificationManager : MonoBehaviour
         int randomDayMessageId = RandomNotificationMessage(0, 3);
         string dayTitle = NotificationList[randomDayMessageId].localizationNameKey;
         string dayInfo = NotificationList[randomDayMessageId].localizationInfoKey;
-        // The title is passed as the body parameter and the body as the title parameter, matching
-        // CreateNotification's argument order.
-        notificationDay = CreateNotification(oneDay, VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, dayTitle, dayInfo);
+        // CreateNotification takes the body before the title.
+        notificationDay = CreateNotification(oneDay, VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, dayInfo, dayTitle);
 
         int randomWeekMessageId = RandomNotificationMessage(3, 6);
         string weekTitle = NotificationList[randomWeekMessageId].localizationNameKey;
         string weekInfo = NotificationList[randomWeekMessageId].localizationInfoKey;
-        notificationWeek = CreateNotification(oneWeek, VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, weekTitle, weekInfo);
+        notificationWeek = CreateNotification(oneWeek, VoxelBusters.NativePlugins.eNotificationRepeatInterval.NONE, weekInfo, weekTitle);
 
         NPBinding.NotificationService.ScheduleLocalNotification(notificationDay);
         NPBinding.NotificationService.ScheduleLocalNotification(notificationWeek);

@@ -30,8 +30,8 @@ public class RemoveAds : MonoBehaviour
     public void LoadWindow(string windowName)
     {
         calledBy = windowName;
-        // The first load fetches the product, and a missing product closes the window at once; the
-        // purchased check only runs on later loads.
+        // The first load fetches the product, and a missing product closes the window at once; an
+        // already bought product closes it too.
         if (product == null)
         {
             product = ShopManager.instance.GetAdProduct();
@@ -42,7 +42,7 @@ public class RemoveAds : MonoBehaviour
             }
         }
         //check if product is already bought
-        else if (NPBinding.Billing.IsProductPurchased (product))
+        if (NPBinding.Billing.IsProductPurchased (product))
         {
             SceneController.controller.AdvertisementOn = false;
             ExitWindow();

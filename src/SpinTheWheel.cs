@@ -64,9 +64,8 @@ public class SpinTheWheel : MonoBehaviour {
     void StartWheel() {
 
         if (!SceneController.controller.RouletWheel) {
-            // Needs strictly more than 3000 coins, so a balance of exactly 3000 opens the shop
-            // instead.
-            if (SceneController.controller.MyCoins > 3000) {
+            // Needs at least 3000 coins; with fewer the shop opens instead.
+            if (SceneController.controller.MyCoins >= 3000) {
                 // 1000 means no result yet; it hits CollectPrize's default branch if collected
                 // before a stop.
                 winIndex = 1000;

@@ -91,8 +91,8 @@ public class Squid : MonoBehaviour
                     force = 1.125f;
                     break;
                 case 3:
-                    // 0.7 × 2 = 1.4, so this ball sits between 1.125 and 1.875.
-                    force = 0.7f * 2f;
+                    // 0.75 × 2 = 1.5, the middle of the fan.
+                    force = 0.75f * 2f;
                     break;
                 case 4:
                     force = 1.875f;
