@@ -3,12 +3,12 @@
 // files), Reset clears everything for a fresh start. The rest is the engine's own work: Awake and
 // OnEnable on activation, Start before the first Update, then FixedUpdate, Update, invokes,
 // coroutines, LateUpdate and end-of-frame coroutines; destruction and scene loads at the end of a
-// frame; cloning for Instantiate.
+// frame; cloning for Instantiate. As in Unity, an exception in a script is logged and the frame
+// goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -103,7 +103,7 @@ namespace UnityEngine
         internal static object Call(object target, MethodInfo method, object[] args)
         {
             try { return method.Invoke(target, args); }
-            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
         }
 
         static void Call(MonoBehaviour s, string message)
@@ -225,7 +225,10 @@ namespace UnityEngine
 
         static void Step(Routine r)
         {
-            if (!r.body.MoveNext()) { routines.Remove(r); return; }
+            bool more;
+            try { more = r.body.MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); more = false; }
+            if (!more) { routines.Remove(r); return; }
             object yielded = r.body.Current;
             r.endOfFrame = yielded is WaitForEndOfFrame;
             r.frame = r.endOfFrame && endOfFrameBegun < Time.frameCount ? Time.frameCount : Time.frameCount + 1;
