@@ -62,10 +62,15 @@ public static class Play {
         return window.activeInHierarchy && window.GetComponent<WindowAnimController>().IntroOrder[0].transform.localScale.x > 0.9f;
     }
 
+    /// <summary>The screen point where the camera shows a world point.</summary>
+    public static Vector3 OnScreen(float x, float y) {
+        Vector3 viewport = Camera.main.WorldToViewportPoint(new Vector3(x, y, 0));
+        return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, 0);
+    }
+
     /// <summary>Presses and releases the pointer at a world point above the ball.</summary>
     public static void Shoot(float x) {
-        Vector3 viewport = Camera.main.WorldToViewportPoint(new Vector3(x, 3, 0));
-        Vector3 screen = new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, 0);
+        Vector3 screen = OnScreen(x, 3);
         Input.Press(screen);
         Host.RunFrames(3, Frame);
         Input.Release(screen);

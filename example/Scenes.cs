@@ -142,8 +142,8 @@ public static class Scenes {
         Make("Waves", null).AddComponent<SpriteRenderer>().gameObject.AddComponent<WaveFade>();
         Make("Background", null).AddComponent<SpriteRenderer>().gameObject.AddComponent<LoadSprite>().SpriteName = "Background";
 
-        // The older boosters panel, kept in the scene but hidden.
-        GameObject panel = Make("BoostersPanel", null);
+        // The older boosters panel, kept in the scene off to the side.
+        GameObject panel = Make("BoostersPanel", null, 1200, 0);
         Boosters boosters = panel.AddComponent<Boosters>();
         boosters.squidBadge = Label("SquidBadge", panel.transform).gameObject;
         boosters.bombBadge = Label("BombBadge", panel.transform).gameObject;
@@ -152,7 +152,6 @@ public static class Scenes {
         Press("BombButton", panel.transform, boosters.UseUpgradeBomb);
         Press("LuckyCoinButton", panel.transform, boosters.UseLuckyCoin);
         Press("StartButton", panel.transform, boosters.StartTheGame);
-        panel.SetActive(false);
     }
     #endregion
 
