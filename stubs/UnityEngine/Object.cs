@@ -32,11 +32,6 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj) { Host.Keep(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)(Object)Host.Clone(original as GameObject, null, null, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)(Object)Host.Clone(original as GameObject, parent, null, null);

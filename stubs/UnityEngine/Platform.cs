@@ -95,12 +95,10 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking along z at its position.</summary>
     public class Camera : Behaviour
     {
-        float? fixedAspect;
-
         public static Camera main { get { GameObject o = GameObject.FindWithTag("MainCamera"); return o == null ? null : o.GetComponent<Camera>(); } }
 
         public float orthographicSize { get; set; } = 5f;
-        public float aspect { get { return fixedAspect ?? (float)Screen.width / Screen.height; } set { fixedAspect = value; } }
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
