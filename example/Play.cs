@@ -84,11 +84,11 @@ public static class Play {
         other.SendMessage("OnCollisionEnter2D", new Collision2D(mover, velocity * -1));
     }
 
-    /// <summary>The lowest square still standing in the column nearest x, or null.</summary>
-    public static GameObject LowestSquare(float x) {
+    /// <summary>The lowest square still standing, or null.</summary>
+    public static GameObject LowestSquare() {
         GameObject lowest = null;
         foreach (GameObject square in Squares()) {
-            if (Mathf.Abs(square.transform.position.x - x) < 0.3f && (lowest == null || square.transform.position.y < lowest.transform.position.y)) {
+            if (lowest == null || square.transform.position.y < lowest.transform.position.y) {
                 lowest = square;
             }
         }

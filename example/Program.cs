@@ -86,15 +86,9 @@ public static class Program {
         for (int turn = 1; turn < 60; turn++) {
             int rows = game.RowCount;
 
-            // Aim at the lowest square on the field.
-            GameObject target = null;
-            foreach (GameObject square in Play.Squares()) {
-                if (target == null || square.transform.position.y < target.transform.position.y) {
-                    target = square;
-                }
-            }
-            float x = target == null ? 0 : target.transform.position.x;
-            Play.Shoot(x);
+            // Aim at the lowest square on the field: the ball hits it.
+            GameObject hit = Play.LowestSquare();
+            Play.Shoot(hit == null ? 0 : hit.transform.position.x);
             GameObject.Find("Sand").SendMessage("OnTriggerExit2D", ball.GetComponent<Collider2D>());
 
             if (turn == 2) {
@@ -105,7 +99,6 @@ public static class Program {
                 Console.WriteLine("[Speed button] " + Play.Click("TimeButton") + ", time scale " + Time.timeScale);
             }
 
-            GameObject hit = Play.LowestSquare(x);
             if (hit != null) {
                 Console.WriteLine("[Turn " + turn + "] the ball hits " + hit.name.Replace("(Clone)", ""));
                 Play.Contact(ball, hit);
