@@ -193,6 +193,11 @@ public class JobTests : GameTest {
         Play.Click("Treasures/Slot0");
         Play.Seconds(0.5f);
         Assert.Equal("Treasure 4", Text("TreasureInfo/Title"));
+        Play.Click("TreasureInfo/CloseButton");
+        Play.Seconds(0.5f);
+        Play.Click("Ranks/Slot1");
+        Play.Seconds(0.5f);
+        Assert.Equal("Rank 1", Text("TreasureInfo/Title"));
 
         Play.Click("TreasureInfo/CloseButton");
         Play.Click("PlayButton");
