@@ -141,17 +141,6 @@ public static class Scenes {
         fireworks.AddComponent<FireworkSound>().AudioSources = new AudioSource[] { fireworks.AddComponent<AudioSource>(), fireworks.AddComponent<AudioSource>() };
         Make("Waves", null).AddComponent<SpriteRenderer>().gameObject.AddComponent<WaveFade>();
         Make("Background", null).AddComponent<SpriteRenderer>().gameObject.AddComponent<LoadSprite>().SpriteName = "Background";
-
-        // The older boosters panel, kept in the scene off to the side.
-        GameObject panel = Make("BoostersPanel", null, 1200, 0);
-        Boosters boosters = panel.AddComponent<Boosters>();
-        boosters.squidBadge = Label("SquidBadge", panel.transform).gameObject;
-        boosters.bombBadge = Label("BombBadge", panel.transform).gameObject;
-        boosters.luckyCoinBadge = Label("LuckyCoinBadge", panel.transform).gameObject;
-        Press("SquidButton", panel.transform, boosters.UseUpgradeSquid);
-        Press("BombButton", panel.transform, boosters.UseUpgradeBomb);
-        Press("LuckyCoinButton", panel.transform, boosters.UseLuckyCoin);
-        Press("StartButton", panel.transform, boosters.StartTheGame);
     }
     #endregion
 

@@ -359,19 +359,4 @@ public class RuleTests : GameTest {
             File.Move(file + ".away", file);
         }
     }
-
-    [Fact]
-    public void OlderBoostersPanelTurnsOnlyBoostersInStock() {
-        GameManager manager = OpenGame();
-        GameObject.Find("BoostersPanel").GetComponent<Boosters>().SetupWindowInfo(0, 2, 1);
-        Assert.Equal("2", Text("BoostersPanel/BombBadge"));
-        Play.Click("BoostersPanel/SquidButton");
-        Assert.False(manager.UpgradeSquid);
-        Play.Click("BoostersPanel/BombButton");
-        Assert.True(manager.UpgradeBomb);
-        Play.Click("BoostersPanel/BombButton");
-        Assert.False(manager.UpgradeBomb);
-        Play.Click("BoostersPanel/StartButton");
-        Assert.False(manager.GamePaused);
-    }
 }
