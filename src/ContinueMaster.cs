@@ -49,10 +49,11 @@ WindowAnimController.IntroAnimCallback -= StartCountDown;
 StartCoroutine ("CountDownSequence");
 }
 /// <summary>
-/// Ignored before the intro finishes, so the buttons do nothing during the animation.
+/// Ignored before the intro finishes and after the window is left, so the buttons do nothing during
+/// the animations and the countdown's end does nothing after a press.
 /// </summary>
 public void ContinueGame () {
-if (countDownStarted) {
+if (countDownStarted && !abortCountDown) {
 continueGame = true;
 abortCountDown = true;
 WindowAnimController.OutroAnimCallback += ExitContinueWindow;
@@ -151,7 +152,7 @@ break;
 }
 }
 public void GoToGameOverWindow () {
-if (countDownStarted) {
+if (countDownStarted && !abortCountDown) {
 abortCountDown = true;
 WindowAnimController.OutroAnimCallback += ExitContinueWindow;
 GetComponent<WindowAnimController> ().Outro ();

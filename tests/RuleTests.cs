@@ -203,6 +203,19 @@ public class RuleTests : GameTest {
     }
 
     [Fact]
+    public void ContinuePressedOnTheLastTickResumesOnceWithoutTheGameOver() {
+        GameManager manager = StartGame();
+        Die(manager);
+        Play.Seconds(4.3f);
+        Assert.Equal("1", Text("Continue/CountDown"));
+        Play.Click("Continue/ContinueButton");
+        Play.Seconds(3f);
+        Assert.Single(Log.Split("Advert shown").Skip(1));
+        Assert.Equal(2, manager.RowCount);
+        Assert.False(Windows.GameOver.activeInHierarchy && Play.Showing(Windows.GameOver.GetComponent<GameOverMaster>().RowHighscoreWin));
+    }
+
+    [Fact]
     public void TwoRanksWonInOneGameShowOneRankWindowEachInTurn() {
         GameManager manager = StartGame();
         Player.myTreasureAmount = 10;
