@@ -75,7 +75,7 @@ public class LocalizationManager : MonoBehaviour {
         // Both a missing key and a failed load show the same error string.
         string result = "Localization Error!";
 
-        if (localizedText.ContainsKey(key)) {
+        if (localizedText != null && localizedText.ContainsKey(key)) {
             result = localizedText[key];
         }
 

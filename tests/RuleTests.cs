@@ -357,6 +357,22 @@ public class RuleTests : GameTest {
     }
 
     [Fact]
+    public void RemindersStillComeWithTheErrorTextWhenTheLocalizationFileNeverLoads() {
+        ErrorsExpected = true;
+        string file = Path.Combine(Application.streamingAssetsPath, "Localization_en.json");
+        File.Move(file, file + ".away");
+        try {
+            Play.ToMenu();
+            Play.Seconds(5f);
+        } finally {
+            File.Move(file + ".away", file);
+        }
+        CrossPlatformNotification[] scheduled = NPBinding.NotificationService.ScheduledNotifications;
+        Assert.Equal(2, scheduled.Length);
+        Assert.Equal("Localization Error!", scheduled[0].AlertBody);
+    }
+
+    [Fact]
     public void InfoWindowWhoseFileNeverLoadsClosesAgain() {
         ErrorsExpected = true;
         string file = Path.Combine(Application.streamingAssetsPath, "Info.json");
