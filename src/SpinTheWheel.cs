@@ -169,9 +169,10 @@ public class SpinTheWheel : MonoBehaviour {
 
     public IEnumerator SetToWonItem(Vector3 _end, float _speed) {
 
-        // Exits only when the angles equal the target exactly; MoveTowards lands on the target
-        // once within one step.
-        while (transform.GetComponent<RectTransform>().eulerAngles != _end) {
+        // Exits once the angles are within 0.01 degrees of the target, as an angle read back from
+        // the stored rotation may be slightly off; MoveTowards lands on the target once within one
+        // step.
+        while ((transform.GetComponent<RectTransform>().eulerAngles - _end).magnitude > 0.01f) {
 
             GetComponent<RectTransform>().eulerAngles = Vector3.MoveTowards(GetComponent<RectTransform>().eulerAngles, _end, _speed * Time.deltaTime);
             yield return new WaitForEndOfFrame();
