@@ -36,6 +36,7 @@ public class Bomb : MonoBehaviour
 	}
 
 	public void RemoveLife(int dmg){
+		if (life <= 0) return;
 		life = life - dmg;
 
 		if (life <= 0) {

@@ -37,6 +37,7 @@ RemoveLife (1);
 }
 
 public void RemoveLife (int dmg) {
+if (life <= 0) return;
 life -= dmg;
 if (life <= 0) {
 RollForTreasure ();

@@ -25,6 +25,7 @@ public class Squid : MonoBehaviour
 
     public void RemoveLife(int dmg)
     {
+        if (life <= 0) return;
         life -= dmg;
         if (life <= 0)
         {
