@@ -24,4 +24,9 @@ public class LocalizedText : MonoBehaviour {
         }
 
     }
+
+    void OnDestroy() {
+        // The event is static: a text destroyed before the file is ready must leave it.
+        LocalizationManager.LocalizationFileReady -= ReadyToRequestLocalizationValue;
+    }
 }

@@ -2,9 +2,9 @@
 // given delta, RegisterScene names the code that builds a scene's objects (there are no scene
 // files), Reset clears everything for a fresh start. The rest is the engine's own work: Awake and
 // OnEnable on activation, Start before the first Update, then FixedUpdate, Update, invokes,
-// coroutines, LateUpdate and end-of-frame coroutines; destruction and scene loads at the end of a
-// frame; cloning for Instantiate. As in Unity, an exception in a script is logged and the frame
-// goes on.
+// coroutines, LateUpdate and end-of-frame coroutines; destruction (OnDisable, then OnDestroy for a
+// script that woke) and scene loads at the end of a frame; cloning for Instantiate. As in Unity,
+// an exception in a script is logged and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -181,7 +181,7 @@ namespace UnityEngine
 
         static void Finish(Component c)
         {
-            if (c is MonoBehaviour s) Deactivate(s, true);
+            if (c is MonoBehaviour s) { Deactivate(s, true); if (s.awoken) Call(s, "OnDestroy"); }
             invokes.RemoveAll(i => i.owner == (object)c);
             c.destroyed = true;
         }
