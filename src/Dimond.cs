@@ -32,13 +32,10 @@ public void RemoveLife (int dmg) {
 // A broken block takes no more hits, so its break pays and plays only once.
 if (life <= 0) return;
 Instantiate(CoinFlip, transform);
-// Payout is capped at remaining life: dmg 3 on life 2 pays 2, and a block already at 0 pays
-// nothing.
+// Payout is capped at remaining life: dmg 3 on life 2 pays 2.
 if (dmg > life) {
 Debug.Log("Dmg is bigger: " + life);
-if (life > 0) {
 theGameManager.AddCoins(life);
-}
 } else {
   theGameManager.AddCoins(dmg);
 }
