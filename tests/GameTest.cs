@@ -95,6 +95,17 @@ public abstract class GameTest : IDisposable {
         return placed;
     }
 
+    /// <summary>Runs with a StreamingAssets file moved away, as a file that never loads.</summary>
+    protected static void WithoutFile(string name, Action run) {
+        string file = Path.Combine(Application.streamingAssetsPath, name);
+        File.Move(file, file + ".away");
+        try {
+            run();
+        } finally {
+            File.Move(file + ".away", file);
+        }
+    }
+
     /// <summary>Something in the death zone, then a shot that lands.</summary>
     protected static void Die(GameManager manager) {
         Place(manager.TheDimond, 0, -4.1f);

@@ -212,7 +212,7 @@ public class RuleTests : GameTest {
         Play.Seconds(3f);
         Assert.Single(Log.Split("Advert shown").Skip(1));
         Assert.Equal(2, manager.RowCount);
-        Assert.False(Windows.GameOver.activeInHierarchy && Play.Showing(Windows.GameOver.GetComponent<GameOverMaster>().RowHighscoreWin));
+        Assert.False(Play.Showing(Windows.GameOver.GetComponent<GameOverMaster>().RowHighscoreWin));
     }
 
     [Fact]
@@ -359,14 +359,10 @@ public class RuleTests : GameTest {
     [Fact]
     public void RemindersStillComeWithTheErrorTextWhenTheLocalizationFileNeverLoads() {
         ErrorsExpected = true;
-        string file = Path.Combine(Application.streamingAssetsPath, "Localization_en.json");
-        File.Move(file, file + ".away");
-        try {
+        WithoutFile("Localization_en.json", () => {
             Play.ToMenu();
             Play.Seconds(5f);
-        } finally {
-            File.Move(file + ".away", file);
-        }
+        });
         CrossPlatformNotification[] scheduled = NPBinding.NotificationService.ScheduledNotifications;
         Assert.Equal(2, scheduled.Length);
         Assert.Equal("Localization Error!", scheduled[0].AlertBody);
@@ -375,17 +371,13 @@ public class RuleTests : GameTest {
     [Fact]
     public void InfoWindowWhoseFileNeverLoadsClosesAgain() {
         ErrorsExpected = true;
-        string file = Path.Combine(Application.streamingAssetsPath, "Info.json");
-        File.Move(file, file + ".away");
-        try {
+        WithoutFile("Info.json", () => {
             Play.ToMenu();
             Play.Click("HowToPlayButton");
             Play.Seconds(1f);
             Assert.NotNull(GameObject.Find("WindowController/Info"));
             Play.Seconds(2.5f);
             Assert.Null(GameObject.Find("WindowController/Info"));
-        } finally {
-            File.Move(file + ".away", file);
-        }
+        });
     }
 }
