@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour {
             rowCount++;
             // The row counter increments before the deck is built, so the rank data used for odds
             // is based on the new row number.
-            rowCounter.GetComponent<Text>().text = rowCount.ToString();
+            rowCounter.text = rowCount.ToString();
 
             // CreateDeck fills all nine slots left to right, and the shuffle then spreads them
             // across the row. Without it, the forced diamond in the last slot would always land in
@@ -350,16 +350,16 @@ public class GameManager : MonoBehaviour {
         stones.Add(new Squares("PinkDimond", +1.0 / rankData[5]));
         // The blank entry gets whatever probability is left. For example, if the stone odds add up
         // to 0.4, blank gets 0.6, so each list sums to 1.
-        stones.Add(new Squares("Blank", 1.0 - CalcBlankValue(stones)));
+        stones.Add(new Squares("Blank", 1.0 - CalcTotalOdds(stones)));
 
         boosters.Add(new Squares("Bomb", +1.0 / 20));
         boosters.Add(new Squares("Squid", +1.0 / 30));
         boosters.Add(new Squares("RedBomb", +1.0 / 800));
         boosters.Add(new Squares("BigSquid", +1.0 / 900));
-        boosters.Add(new Squares("Blank", 1.0 - CalcBlankValue(boosters)));
+        boosters.Add(new Squares("Blank", 1.0 - CalcTotalOdds(boosters)));
 
         chests.Add(new Squares("Chest", +1.0 / 10));
-        chests.Add(new Squares("Blank", 1.0 - CalcBlankValue(chests)));
+        chests.Add(new Squares("Blank", 1.0 - CalcTotalOdds(chests)));
 
         SortSquareList(stones);
         SortSquareList(boosters);
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour {
         sortList.Sort();
     }
 
-    double CalcBlankValue(List<Squares> listToCalc) {
+    double CalcTotalOdds(List<Squares> listToCalc) {
         double totalOdds = 0;
 
         for (int i = 0; i < listToCalc.Count; i++) {
@@ -533,13 +533,13 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    #region NEW METHODS FROM SPLIT
+    #region COINS, TREASURES & PAUSE
     public void AddCoins(int coins) {
         
         currentGameCoins += coins;
 
         // Update UI.
-        coinCounter.GetComponent<Text>().text = currentGameCoins.ToString();
+        coinCounter.text = currentGameCoins.ToString();
 
     }
 
