@@ -32,7 +32,6 @@ public class GameOverMaster : MonoBehaviour {
 
         int currentCoins = gameManager.CurrentGameCoins;
         int highCoin = SceneController.controller.HighScoreCoins;
-        int myCoins = SceneController.controller.MyCoins;
 
         // New highest coin amount?
         if( currentCoins > highCoin) {
@@ -108,9 +107,6 @@ public class GameOverMaster : MonoBehaviour {
         WindowAnimController.OutroAnimCallback -= CheckNewRank;
 
         // Check for new rank.
-        int[] treasures = gameManager.CollectedTreasure;
-        int newTreasureSize = gameManager.TreasureCounter;
-        int[] collectedTreasures = SceneController.controller.Treasures;
         int numberOfCollectedTreasures = SceneController.controller.myTreasureAmount;
 
         newRankAmount = 0;
@@ -120,7 +116,7 @@ public class GameOverMaster : MonoBehaviour {
         if (numberOfCollectedTreasures / 5 > rankSize) {
 
             // Get next rank to display data from and show to player.
-            int newRank = Mathf.FloorToInt((numberOfCollectedTreasures / 5));
+            int newRank = numberOfCollectedTreasures / 5;
             
             // To show mulitiple popups if more then one rank was achived per game with the new rank win.
             newRankAmount = newRank - SceneController.controller.Rank;

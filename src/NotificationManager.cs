@@ -152,8 +152,7 @@ public class NotificationManager : MonoBehaviour
     //returns IDs
     int RandomNotificationMessage(int startNum, int endNum)
     {
-        int randomId = Random.Range(startNum, endNum);
-        return randomId;
+        return Random.Range(startNum, endNum);
     }
 	//Unity functions
 	//****************************************************

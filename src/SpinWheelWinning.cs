@@ -24,8 +24,8 @@ public class SpinWheelWinning : MonoBehaviour {
     public void WinSuperChest()
     {
         // Text and sprite are set before LoadWindow, so the intro already shows the new prize.
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_treasure_chest");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_treasure_chest");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_treasure_chest");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_treasure_chest");
 
         // Unlike the treasure map, which checks with TryGetValue first, every sprite key here is
         // looked up directly. Each key must be present in ChangeQuality.SpriteDictionary.
@@ -34,56 +34,56 @@ public class SpinWheelWinning : MonoBehaviour {
     }
     public void WinDoubleAim()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_angle_sight");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_angle_sight");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_angle_sight");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_angle_sight");
 
         Image.sprite = ChangeQuality.SpriteDictionary["DoubleAim"];
         LoadWindow();
     }
     public void WinSingleAim()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_angle_sight");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_angle_sight");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_angle_sight");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_angle_sight");
 
         Image.sprite = ChangeQuality.SpriteDictionary["SingleAim"];
         LoadWindow();
     }
     public void WinDoubleSquid()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_squid");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_squid");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_squid");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_squid");
 
         Image.sprite = ChangeQuality.SpriteDictionary["DoubleSquid"];
         LoadWindow();
     }
     public void WinSingleSquid()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_squid");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_squid");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_squid");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_squid");
 
         Image.sprite = ChangeQuality.SpriteDictionary["SingleSquid"];
         LoadWindow();
     }
     public void WinDoubleBomb()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_bomb");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_bomb");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_double_bomb");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_double_bomb");
 
         Image.sprite = ChangeQuality.SpriteDictionary["DoubleBomb"];
         LoadWindow();
     }
     public void WinSingleBomb()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_bomb");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_bomb");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_single_bomb");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_single_bomb");
 
         Image.sprite = ChangeQuality.SpriteDictionary["SingleBomb"];
         LoadWindow();
     }
     public void WinCoins()
     {
-        Title.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("title_winning_coins");
-        Info.GetComponent<Text>().text = LocalizationManager.instance.GetLocalizedValue("info_winning_coins");
+        Title.text = LocalizationManager.instance.GetLocalizedValue("title_winning_coins");
+        Info.text = LocalizationManager.instance.GetLocalizedValue("info_winning_coins");
 
         Image.sprite = ChangeQuality.SpriteDictionary["ManyCoins"];
         LoadWindow();

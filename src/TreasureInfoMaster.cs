@@ -67,7 +67,7 @@ public class TreasureInfoMaster : MonoBehaviour {
 
             // Only in-game closes subscribe, so only they advance the queue and unpause the game.
             WindowZoom.AnimationCallback += TreasureWindowExited;
-            GetComponent<WindowZoom>().StartZoomOut(TreasureButton.GetComponent<RectTransform>().position);
+            GetComponent<WindowZoom>().StartZoomOut(TreasureButton.position);
 
         } else {
 
