@@ -54,11 +54,11 @@ public class Bomb : MonoBehaviour
             int numColliders = blastZone.OverlapCollider(myFilter, hitColliders);
 			for (int i = 0; i < numColliders; i++) {
 				if (hitColliders [i].gameObject != null) {
-					Life BLSLife = hitColliders [i].gameObject.GetComponent<Life> ();
+					Life hitLife = hitColliders [i].gameObject.GetComponent<Life> ();
 					// Skips colliders that are the blast zone itself or one of its parents, so the
 					// bomb does not damage itself.
-					if (BLSLife != null && !blastZone.transform.IsChildOf(hitColliders [i].transform)) {
-						BLSLife.LostLife (bombStrength);
+					if (hitLife != null && !blastZone.transform.IsChildOf(hitColliders [i].transform)) {
+						hitLife.LostLife (bombStrength);
 					}
 				}
 			}

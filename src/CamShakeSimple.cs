@@ -25,10 +25,10 @@ public class CamShakeSimple : MonoBehaviour {
   void CameraShake () {
     if (shakeAmt > 0) {
       float quakeAmt = Random.value * shakeAmt * 2 - shakeAmt;
-      Vector3 pp = mainCamera.transform.position;
-      pp.y += quakeAmt;
-      pp.x += quakeAmt;
-      mainCamera.transform.position = pp;
+      Vector3 cameraPosition = mainCamera.transform.position;
+      cameraPosition.y += quakeAmt;
+      cameraPosition.x += quakeAmt;
+      mainCamera.transform.position = cameraPosition;
     }
   }
 

@@ -26,14 +26,14 @@ public class MyCoins : MonoBehaviour
 	/// </summary>
 	public void UpdateCoins(){
 		updatedCoins = SceneController.controller.MyCoins;
-        int calc = updatedCoins - localCoins;
-        if (calc > 0)
+        int difference = updatedCoins - localCoins;
+        if (difference > 0)
         {
-            StartCoroutine(CountingCoinsAdd(calc / speed));
+            StartCoroutine(CountingCoinsAdd(difference / speed));
         }
-        else if(calc < 0)
+        else if(difference < 0)
         {
-            StartCoroutine(CountingCoinsRemove(calc / speed));
+            StartCoroutine(CountingCoinsRemove(difference / speed));
         }		
 	}
 

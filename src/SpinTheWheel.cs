@@ -126,24 +126,24 @@ public class SpinTheWheel : MonoBehaviour {
         // stopped.
         else if (!spin && speed < 0) {
             speed = 0;
-            var a = GetComponent<RectTransform>().eulerAngles.z;
-            int tmpIndex = 1000;
-            float tmpClosestY = 1000;
+            var angle = GetComponent<RectTransform>().eulerAngles.z;
+            int closestIndex = 1000;
+            float closestDifference = 1000;
 
             // Picks the slot nearest the current angle by plain difference, with no wrap at 360;
             // the 1000 start value exceeds any such difference, so some index is always chosen.
             for (int i = 0; i < prizePoints.Length; i++) {
-                if (Mathf.Abs(prizePoints[i] - a) < tmpClosestY) {
-                    tmpClosestY = Mathf.Abs(prizePoints[i] - a);
-                    tmpIndex = i;
+                if (Mathf.Abs(prizePoints[i] - angle) < closestDifference) {
+                    closestDifference = Mathf.Abs(prizePoints[i] - angle);
+                    closestIndex = i;
                 }
             }
 
-            winIndex = tmpIndex;
+            winIndex = closestIndex;
 
             // Eases the wheel onto the exact slot angle at 20 degrees per second before paying
             // out.
-            StartCoroutine(SetToWonItem(new Vector3(0, 0, prizePoints[tmpIndex]), 20));
+            StartCoroutine(SetToWonItem(new Vector3(0, 0, prizePoints[closestIndex]), 20));
         }
 
         transform.Rotate(0, 0, speed * Time.deltaTime);

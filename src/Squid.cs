@@ -54,24 +54,24 @@ public class Squid : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             GameObject newSquidBall = Instantiate(SquidBall, new Vector3(transform.position.x, transform.position.y, transform.position.z), SquidBall.transform.rotation);
-            float force;
+            float angle;
             switch (i)
             {
                 case 0:
-                    // Small-variant forces rise in steps of 0.75, from 0.375 to 2.625.
-                    force = 0.375f;
+                    // Small-variant angles, in radians, rise in steps of 0.75, from 0.375 to 2.625.
+                    angle = 0.375f;
                     break;
                 case 1:
-                    force = 1.125f;
+                    angle = 1.125f;
                     break;
                 case 2:
-                    force = 1.875f;
+                    angle = 1.875f;
                     break;
                 default:
-                    force = 2.625f;
+                    angle = 2.625f;
                     break;
             }
-            newSquidBall.GetComponent<SquidBallController>().MyForce(force);
+            newSquidBall.GetComponent<SquidBallController>().SetAngle(angle);
         }
     }
     private void SpawnBigSquidBall()
@@ -79,34 +79,34 @@ public class Squid : MonoBehaviour
         for (int i = 0; i < 7; i++)
         {
             GameObject newSquidBall = Instantiate(SquidBall, new Vector3(transform.position.x, transform.position.y, transform.position.z), SquidBall.transform.rotation);
-            float force;
+            float angle;
             switch (i)
             {
                 case 0:
-                    force = 0.375f;
+                    angle = 0.375f;
                     break;
                 case 1:
-                    force = 0.75f;
+                    angle = 0.75f;
                     break;
                 case 2:
-                    force = 1.125f;
+                    angle = 1.125f;
                     break;
                 case 3:
                     // 0.75 × 2 = 1.5, the middle of the fan.
-                    force = 0.75f * 2f;
+                    angle = 0.75f * 2f;
                     break;
                 case 4:
-                    force = 1.875f;
+                    angle = 1.875f;
                     break;
                 case 5:
-                    force = 2.25f;
+                    angle = 2.25f;
                     break;
                 default:
-                    // 0.875 × 3 = 2.625, the same top force as the small variant.
-                    force = 0.875f * 3f;
+                    // 0.875 × 3 = 2.625, the same top angle as the small variant.
+                    angle = 0.875f * 3f;
                     break;
             }
-            newSquidBall.GetComponent<SquidBallController>().MyForce(force);
+            newSquidBall.GetComponent<SquidBallController>().SetAngle(angle);
         }
     }
 

@@ -28,12 +28,11 @@ public class SquidBallController : MonoBehaviour {
 
 		float forceAmount = 2.0f;
 
-		// Sine goes to X and cosine to Y here, then they are swapped in the Vector2, so the push
-		// follows (cos, sin) of angle; MyForce must set angle before Start runs.
-		float angleX = forceAmount * Mathf.Sin (angle);
-		float angleY = forceAmount * Mathf.Cos (angle);
+		// The push follows (cos, sin) of angle; SetAngle must set angle before Start runs.
+		float forceY = forceAmount * Mathf.Sin (angle);
+		float forceX = forceAmount * Mathf.Cos (angle);
 
-		rb.AddForce (new Vector2 (angleY, angleX) * 5f, ForceMode2D.Impulse); // 5f 
+		rb.AddForce (new Vector2 (forceX, forceY) * 5f, ForceMode2D.Impulse); // 5f 
 	}
 
 	public void BallSleep() {
@@ -103,7 +102,7 @@ public class SquidBallController : MonoBehaviour {
 		soundHitWall.Play ();
 	}
 
-    public void MyForce(float localAngle) {
+    public void SetAngle(float localAngle) {
 		angle = localAngle;
 	}
 

@@ -95,7 +95,7 @@ public class TreasureMapMaster : MonoBehaviour {
         TreasuresJSONData loadedData = JsonUtility.FromJson<TreasuresJSONData>(dataAsJson);
         for (int i = 0; i < loadedData.items.Length; i++)
         {
-            int c = 0;
+            int inCollection = 0;
 
             string localizedName = LocalizationManager.instance.GetLocalizedValue(loadedData.items[i].localizationNameKey);
             string localizedInfo = LocalizationManager.instance.GetLocalizedValue(loadedData.items[i].localizationInfoKey);
@@ -104,13 +104,13 @@ public class TreasureMapMaster : MonoBehaviour {
             // found. It must be longer than the largest id in the file.
             if (myFoundTreasureChecklist[loadedData.items[i].id] == 1)
             {
-                c = 1;
+                inCollection = 1;
                 // myTreasure holds only found items, while allTreasure keeps every item with its
                 // found flag.
-                myTreasure.Add(new Treasures(loadedData.items[i].id, loadedData.items[i].name, localizedName, localizedInfo, c));
+                myTreasure.Add(new Treasures(loadedData.items[i].id, loadedData.items[i].name, localizedName, localizedInfo, inCollection));
             }
 
-            allTreasure.Add(new Treasures(loadedData.items[i].id, loadedData.items[i].name, localizedName, localizedInfo, c));
+            allTreasure.Add(new Treasures(loadedData.items[i].id, loadedData.items[i].name, localizedName, localizedInfo, inCollection));
         }
         SetUpAllFoundItems();
     }
@@ -198,11 +198,10 @@ public class TreasureMapMaster : MonoBehaviour {
         string newTreasureName = myTreasure[index].name;
         string newLocalizedTreasureName = myTreasure[index].localizedName;
         string newLocalizedTreasureInfo = myTreasure[index].localizedInfo;
-        GameObject _treasureBtn = treasureBtn;
 
         // The values are copied first so the listener keeps this treasure's data. Each call adds
         // one more listener to the slot.
-        treasureBtn.GetComponent<Button>().onClick.AddListener(() => OpenInformationWindow(newTreasureName, newLocalizedTreasureName, newLocalizedTreasureInfo, _treasureBtn, false));
+        treasureBtn.GetComponent<Button>().onClick.AddListener(() => OpenInformationWindow(newTreasureName, newLocalizedTreasureName, newLocalizedTreasureInfo, treasureBtn, false));
     }
 
     public void AddRankButton(int index)
@@ -223,11 +222,10 @@ public class TreasureMapMaster : MonoBehaviour {
 
         rankBtn.GetComponent<Button>().interactable = true;
 
-        string newTreasureName = allRanks[index].name;
-        string newLocalizedTreasureName = allRanks[index].localizationNameKey;
-        string newLocalizedTreasureInfo = allRanks[index].localizationInfoKey;
-        GameObject _rankBtn = rankBtn;
+        string newRankName = allRanks[index].name;
+        string newLocalizedRankName = allRanks[index].localizationNameKey;
+        string newLocalizedRankInfo = allRanks[index].localizationInfoKey;
 
-        rankBtn.GetComponent<Button>().onClick.AddListener(() => OpenInformationWindow(newTreasureName, newLocalizedTreasureName, newLocalizedTreasureInfo, _rankBtn, true));
+        rankBtn.GetComponent<Button>().onClick.AddListener(() => OpenInformationWindow(newRankName, newLocalizedRankName, newLocalizedRankInfo, rankBtn, true));
     }
 }
